@@ -129,8 +129,8 @@ public class DialogUIControl : MonoBehaviour
 					GameObject obj = (GameObject)Instantiate (weaponData.IconPrefab);
 					_gameObject.transform.AttachChild (obj.transform);
 					UI2DSprite[] ss = obj.GetComponentsInChildren<UI2DSprite> ();
-					foreach (var i in ss) {
-						i.depth += 4;
+					foreach (var s in ss) {
+						s.depth += 4;
 					}
 				}
 			}
@@ -141,8 +141,8 @@ public class DialogUIControl : MonoBehaviour
 					GameObject obj = (GameObject)Instantiate (heroData.HeadPrefab);
 					_gameObject.transform.AttachChild (obj.transform);
 					UI2DSprite[] ss = obj.GetComponentsInChildren<UI2DSprite> ();
-					foreach (var i in ss) {
-						i.depth += 4;
+					foreach (var s in ss) {
+						s.depth += 4;
 					}
 				}
 			}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using P31;
-using SimpleJSON;
 using UnityEngine;
 
 public class GiftUIControler : MonoBehaviour

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataModel;
-using P31.QualitySetting;
 using UnityEngine;
 
 public class GuideUIControler : MonoBehaviour

@@ -1,5 +1,3 @@
-using P31;
-using SimpleJSON;
 using UnityEngine;
 
 public class XinShouGift : Gift
