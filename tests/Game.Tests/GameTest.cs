@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
     {
         Engine.DataPath = dataPath;
         Engine.Reset();
+        GameRunningData.Load();
     }
 
     public virtual void Dispose()

@@ -1,0 +1,8 @@
+/// <summary>
+/// 角色状态
+/// </summary>
+public enum HeroState
+{
+    Other,
+    Rolling,
+}
