@@ -202,7 +202,7 @@ public class BattleScene : MonoBehaviour
 		hero = heroObject.GetComponent<Character>();
 		hero.lifeBar = BattleUIController.Instance.lifeBar;
 		hero.id = heroId;
-		hero.Init();
+		hero.Init(PoolManager.Instance._resourcePool[heroData.PrefabPath]);
 		hero.transform.position = new Vector3(levelData.StartX, -0.5f, 0);
 		//装上刚体用于响应碰撞
 		
@@ -252,7 +252,7 @@ public class BattleScene : MonoBehaviour
 		requePos = Camera.main.ScreenToWorldPoint(requePos);
 		foreach (Loot_Gold gold in golds)
 		{
-			gold.GoldInScreen(requePos);
+			gold.GoldInScreen(requePos, 100);
 		}
 	}
 	/// <summary>
@@ -272,7 +272,7 @@ public class BattleScene : MonoBehaviour
 		requePos = Camera.main.ScreenToWorldPoint(requePos);
 		foreach (Loot_Gem gem in gems)
 		{
-			gem.GemInScreen(requePos);
+			gem.GemInScreen(requePos, 100);
 		}
 	}
 	

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 控制boss血条显示，血量变化
 /// </summary>
-public class BossBlood : LifeBar
+public class BossBlood : AbstractBlood
 {
     /// <summary>
     /// 存储血块样式对应贴图

@@ -620,11 +620,11 @@ public class PanelWeaponControler : MonoBehaviour
 		}
 		else
 		{
-			DialogUIControl.Instance.ShowWeaponDialog(GlobalText.Purchase_Success, GlobalText.New_Weapon_Buy, _weapon.Id, new EventDelegate(this, "OnEquipClick"));
+			DialogUIControl.Instance.ShowWeaponDialog(GlobalText.Purchase_Success, GlobalText.New_Weapon_Buy, _weapon.Id, new EventDelegate(this, "OnEquipClick"), null, true);
 			weaponList[CurrWeaponListItem].SetWeaponState(WeaponItemScript.WEAPON_STATE.NO_EQUIP);
 		}
 
-		Util.GetItem(Item_Type.Weapon, _weapon.Id);
+		Util.GetItem(Item_Type.Weapon, _weapon.Id, 1);
 
 		ShopUIControler.m_pIns.RefreshGoldAndGem();
 

@@ -42,7 +42,7 @@ public class QuestObjective_Escape : QuestObjective
 
         if (counter >= target - 10)
         {
-            BattleScene.Instance.ShowPlane(target);
+            BattleScene.Instance.ShowPlane(target, false);
         }
         isFinished = (counter >= target);
 

@@ -79,6 +79,11 @@ namespace UnityEngine
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public enum KeyCode { None = 0, Backspace = 8, Escape = 27 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
