@@ -4,6 +4,7 @@ using System.Collections;
 
 public class ServerTime : MonoBehaviour
 {
+    public static string Url = "http://203.0.113.10/plugin/servertime.php";
     public bool enableLog;
 
     public bool syncTimeFlag;
@@ -51,7 +52,7 @@ public class ServerTime : MonoBehaviour
     {
         if (syncTimeFlag) yield return null;
 
-        string url = "http://203.0.113.10/plugin/servertime.php";
+        string url = Url;
         WWW wwwPost = new WWW(url);
 
         float stop = Time.time + waitTime;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 public class SpecificFunction : MonoBehaviour
 {
+	public static string Url = "http://control.example:8089/opbcontrol/pmcontrol";
 	private static SpecificFunction m_pIns = null;
 	
 	/// <summary>
@@ -67,7 +68,7 @@ public class SpecificFunction : MonoBehaviour
                         + "&devicenum=0001&gameid=1341&paytypes=0";		
 
 		string md5 = Md5Hash (urlSrc+"SIGN_SECRET_PLACEHOLDER");
-		string url = "http://control.example:8089/opbcontrol/pmcontrol?"+urlSrc+"&md5="+md5;
+		string url = Url+"?"+urlSrc+"&md5="+md5;
 		WWW wwwPost = new WWW(url);
 		float stop = Time.time + waitTime;
 

@@ -66,4 +66,10 @@ public class UICenterOnChild : MonoBehaviour
 {
     public delegate void OnCenterCallback(GameObject centeredObject);
     public OnCenterCallback onCenter;
+
+    /// <summary>Centers the scroll view on the target (no scrolling here) and notifies onCenter.</summary>
+    public void CenterOn(Transform target)
+    {
+        if (onCenter != null) onCenter(target.gameObject);
+    }
 }

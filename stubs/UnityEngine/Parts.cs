@@ -45,6 +45,8 @@ namespace UnityEngine
                 if (e.name == name) pending.Add(new KeyValuePair<AnimEvent, float>(e, e.delay));
         }
 
+        /// <summary>Enabling enters the default state: the events named Entry (an effect whose clip plays once).</summary>
+        void OnEnable() { Fire("Entry"); }
         void OnDisable() { pending.Clear(); parameters.Clear(); }
 
         internal static void StepAll()

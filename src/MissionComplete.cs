@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// 任务完成后来接英雄的飞机（BattleScene.missionComplete）：任务完成后英雄走到飞机上即结束战斗
+/// </summary>
+public class MissionComplete : MonoBehaviour
+{
+    void OnTriggerStay2D(Collider2D coll)
+    {
+        Character hero = BattleScene.Instance.hero;
+        if (coll.gameObject != hero.gameObject || hero.Dying || !BattleScene.Instance.quest.isFinished)
+            return;
+        collider2D.enabled = false;
+        BattleScene.Instance.Complete();
+    }
+}
