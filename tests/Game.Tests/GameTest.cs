@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts a fresh world of the stand-in engine, with its own save folder.</summary>
+/// <summary>Each test starts a fresh world of the stand-in engine, with its own save folder and a new game's save.
+/// The game's web services point at a closed port of this machine unless a test starts the game through play.</summary>
 public abstract class GameTest : IDisposable
 {
     readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -14,7 +16,44 @@ public abstract class GameTest : IDisposable
     {
         Engine.DataPath = dataPath;
         Engine.Reset();
+        ServerTime.Url = "http://127.0.0.1:9/plugin/servertime.php";
+        SpecificFunction.Url = "http://127.0.0.1:9/opbcontrol/pmcontrol";
         GameRunningData.Load();
+        // what a new process starts without: simulated input and pooled objects of an earlier test
+        foreach (var f in typeof(SimInput).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            ((System.Collections.IDictionary)f.GetValue(null)).Clear();
+        PoolManager.Instance.Clear();
+    }
+
+    protected static GameRunningData Save { get { return GameRunningData.Instance; } }
+
+    /// <summary>Starts the game in a scene the way play does.</summary>
+    protected static void Play(string scene) { global::Play.Program.Start(scene); }
+
+    /// <summary>Typed commands, as a player gives them to play.</summary>
+    protected static void Do(params string[] commands)
+    {
+        foreach (string c in commands) global::Play.Program.Command(c);
+    }
+
+    /// <summary>Steps frames until the condition holds or that many seconds of frames have passed; true when it holds.</summary>
+    protected static bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float end = Time.realtimeSinceStartup + seconds; Time.realtimeSinceStartup < end && !condition(); ) Engine.Run(0.5f);
+        return condition();
+    }
+
+    /// <summary>An NGUI click on that object, as play's `click path`.</summary>
+    protected static void Click(Transform t)
+    {
+        string path = t.name;
+        for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+        Do("click " + path);
+    }
+
+    protected static void NoExceptions()
+    {
+        Assert.True(Engine.ExceptionCount == 0, "exception: " + Engine.LastException);
     }
 
     public virtual void Dispose()

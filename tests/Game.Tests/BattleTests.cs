@@ -1,0 +1,162 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+    /// <summary>A player who has done the tutorial and its guides starts a level.</summary>
+    static void StartLevel(int levelId)
+    {
+        Save.CurrLevel = levelId - 1;
+        Save.LevelId = levelId;
+        Save.FinishedGuideZoneID.AddRange(Enumerable.Range(1, 80));
+        Random.seed = 7;
+        Play("Battle");
+    }
+
+    static BattleScene Battle { get { return BattleScene.Instance; } }
+
+    /// <summary>Plays as a player does: fires towards the nearest zombie, walks on when none is near.</summary>
+    static bool Fight(System.Func<bool> until, float seconds)
+    {
+        for (float end = Time.realtimeSinceStartup + seconds; Time.realtimeSinceStartup < end && !until(); )
+        {
+            Transform hero = Battle.hero.transform;
+            Character near = Battle.GetEnemies().Where(e => !e.Dying && e is Zombie)
+                .OrderBy(e => Mathf.Abs(e.transform.position.x - hero.position.x)).FirstOrDefault();
+            float dx = near == null ? 99 : near.transform.position.x - hero.position.x;
+            Do("axis Fire " + (dx < 0 ? -1 : 1), "axis Horizontal " + (Mathf.Abs(dx) > 4 ? 1 : 0));
+            Engine.Run(0.5f);
+        }
+        return until();
+    }
+
+    [Fact]
+    public void KillLevelFinishesAfterItsTargetKillsStageByStage()
+    {
+        StartLevel(1);
+        QuestObjective_Kill kill = Battle.GetComponent<QuestObjective_Kill>();
+        Assert.Equal(new[] { 10, 20 }, kill.questStageTargets);
+        Assert.True(Fight(() => Battle.currHeroStage == 1, 120));
+        Assert.True(kill.counter >= 10);
+        Assert.True(Fight(() => Battle.quest.isFinished, 120));
+        Assert.True(kill.counter >= 20);
+        Assert.True(Battle.missionComplete.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void SurviveLevelFinishesAfterItsTime()
+    {
+        Save.Weapons[0] = new BattleWeapon() { WeaponId = 7, Ammo = 30, AmmoBox = 9 };
+        StartLevel(2);
+        Assert.False(Fight(() => Battle.quest.isFinished, 55));
+        Assert.True(Fight(() => Battle.quest.isFinished, 10));
+        Assert.False(Battle.hero.Dying);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void HeroKilledByZombiesEndsTheFightUnrevivedWithNoReward()
+    {
+        Save.GemSize = 0;
+        StartLevel(2);
+        int gold = Save.GoldSize;
+        Assert.True(WaitFor(() => Battle.hero.Dying, 120));
+        Assert.True(WaitFor(() => GiftUIControl.Instance.gameObject.activeSelf, 5));
+        Click(GiftUIControl.Instance.GetComponentsInChildren<Gift>().First(g => g.name == "FUHUO").transform.Find("Ok"));
+        Engine.Run(1);
+        Assert.True(Battle.hero.Dying);
+        Do("click GiftUIControl OnCloseClick", "wait 1");
+        Assert.True(Battle.isComplete);
+        Assert.True(BattleStatsPanelController.m_pIns.lose.activeSelf);
+        Assert.False(Battle.quest.isFinished);
+        Assert.Equal(gold, Save.GoldSize);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void EscapeLevelWonWritesScoreRewardsAndTheNextLevelIntoTheSave()
+    {
+        StartLevel(3);
+        int gold = Save.GoldSize, gems = Save.GemSize;
+        Assert.True(Fight(() => Battle.quest.isFinished, 120));
+        Assert.True(Battle.missionComplete.activeSelf);
+        float planeY = Battle.missionComplete.transform.position.y;
+        Do("axis Fire 0", "axis Horizontal 0", "axis Vertical " + (planeY > Battle.hero.transform.position.y ? 1 : -1));
+        Assert.True(WaitFor(() => BattleStatsPanelController.m_pIns.win.gameObject.activeSelf, 10));
+        Engine.Run(5);
+        Assert.Equal(3, Save.CurrLevel);
+        int score = Save.LevelScore[3];
+        LevelRewardData reward = DataManager.LevelRewads.Objects.First(r => r.LevelId == 3 && r.Score == score);
+        Assert.True(Save.GoldSize >= gold + reward.Gold);
+        Assert.Equal(gems + reward.Gem, Save.GemSize);
+        GameRunningData.Load();
+        Assert.Equal(3, GameRunningData.Instance.CurrLevel);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ZombieDamageFollowsTheAttackAndDefenceFactor()
+    {
+        StartLevel(1);
+        Zombie armoured = PoolManager.Instance.BorrowResource("Prefab/Zombies/Zombie").GetComponent<Zombie>();
+        armoured.id = 3;
+        armoured.applyData = true;
+        armoured.Init(PoolManager.Instance._resourcePool["Prefab/Zombies/Zombie"]);
+        Assert.Equal(3, armoured.defenceType);
+        float life = armoured.life;
+        armoured.TakeDamage(100, 1);
+        Assert.Equal(100 * DataManager.GetAttackDefenceFactor(1, 3), life - armoured.life, 3);
+        life = armoured.life;
+        armoured.TakeDamage(100, 3);
+        Assert.Equal(150, life - armoured.life, 3);
+    }
+
+    [Fact]
+    public void GoldCoinPickedUpAddsItsValueToTheSave()
+    {
+        StartLevel(1);
+        int gold = Save.GoldSize;
+        GameObject coin = PoolManager.Instance.BorrowResource(PoolManager.GoldFilePath);
+        Loot loot = coin.GetComponent<Loot>();
+        loot.Init(PoolManager.Instance._resourcePool[PoolManager.GoldFilePath]);
+        loot.value = 5;
+        coin.transform.parent = Battle.enemiesRoot;
+        coin.transform.position = Battle.hero.transform.position + new Vector3(0.5f, 0);
+        Engine.Run(1);
+        Assert.Equal(gold + 5, Save.GoldSize);
+        Assert.False(coin.activeSelf);
+    }
+
+    [Fact]
+    public void ItemGiftWithTooFewGemsGoesToPaymentWhichAnswersUnpaid()
+    {
+        Save.LuckyGiftIsBuy = true;
+        Save.MedicalCount = 0;
+        Save.GemSize = 5;
+        StartLevel(1);
+        Do("axis Medical 1", "axis Medical 0");
+        Assert.True(GiftUIControl.Instance.gameObject.activeSelf);
+        Click(GiftUIControl.Instance.transform.GetComponentsInChildren<Gift>().First(g => g.name == "DAOJV").transform.Find("Ok"));
+        Engine.Run(1);
+        Assert.Equal(5, Save.GemSize);
+        Assert.Equal(0, Save.MedicalCount);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void PauseStopsTheGameAndResumeRestoresItsSpeed()
+    {
+        StartLevel(1);
+        Do("click BattleScene TogglePause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Battle.pausePanel.gameObject.activeSelf);
+        float t = Time.time;
+        Engine.Run(1);
+        Assert.Equal(t, Time.time);
+        Do("click BattleScene TogglePause");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Battle.pausePanel.gameObject.activeSelf);
+    }
+}
