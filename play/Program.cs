@@ -73,7 +73,9 @@ namespace Play
                 return;
             }
             Type type = Engine.FindType(t[1]);
-            MonoBehaviour target = type == null ? null : Object.FindObjectOfType(type) as MonoBehaviour;
+            // a wired button reaches its target even when the target's panel is hidden; a shown one comes first
+            MonoBehaviour target = type == null ? null : Engine.LiveObjects().OrderBy(go => !go.activeInHierarchy)
+                .SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
             if (target == null) { Console.WriteLine("no live " + t[1]); return; }
             MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(x => x.Name == t[2] && x.GetParameters().Length == t.Length - 3);
