@@ -19,9 +19,11 @@ public abstract class GameTest : IDisposable
         ServerTime.Url = "http://127.0.0.1:9/plugin/servertime.php";
         SpecificFunction.Url = "http://127.0.0.1:9/opbcontrol/pmcontrol";
         GameRunningData.Load();
-        // what a new process starts without: simulated input and pooled objects of an earlier test
+        // what a new process starts without: simulated input, tables changed by an earlier test, pooled objects
         foreach (var f in typeof(SimInput).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             ((System.Collections.IDictionary)f.GetValue(null)).Clear();
+        foreach (var f in typeof(DataManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            f.SetValue(null, null);
         PoolManager.Instance.Clear();
     }
 
@@ -43,12 +45,12 @@ public abstract class GameTest : IDisposable
         return condition();
     }
 
-    /// <summary>An NGUI click on that object, as play's `click path`.</summary>
+    /// <summary>An NGUI click on that object (its OnClick message), then a frame.</summary>
     protected static void Click(Transform t)
     {
-        string path = t.name;
-        for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
-        Do("click " + path);
+        Assert.True(t.gameObject.activeInHierarchy, t.name + " is not shown");
+        t.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        Engine.Step();
     }
 
     protected static void NoExceptions()

@@ -44,8 +44,7 @@ public class LevelTests : GameTest
         Assert.Equal(gold + DataManager.TaskData.GetObject(1).RewardGold, Save.GoldSize);
         Assert.Equal(2, TaskControler.LoadTask().taskId);
         Assert.False(submit.gameObject.activeSelf);
-        Click(submit);
-        Assert.Equal(gold + DataManager.TaskData.GetObject(1).RewardGold, Save.GoldSize);
+        Assert.Equal(Task.TaskStatus.UnFinish, TaskControler.LoadTask().taskStatus);
         NoExceptions();
     }
 

@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests : GameTest
+{
+    /// <summary>A player well into the game opens a tab of the shop from the map's main bar.</summary>
+    static void EnterShop(string tab, int gold, int gems)
+    {
+        Save.CurrLevel = 5;
+        Save.GoldSize = gold;
+        Save.GemSize = gems;
+        Save.FinishedGuideZoneID.AddRange(Enumerable.Range(1, 80));
+        GameRunningData.Save();
+        Play("Level");
+        Engine.Step();
+        Click(MapUIControler.m_pIns.transform.Find("MainBar/" + tab));
+        Engine.Run(1);
+    }
+
+    /// <summary>Clicks a weapon in the weapon tab's list.</summary>
+    static void ChooseWeapon(int weaponId)
+    {
+        string name = DataManager.Weapons.GetObject(weaponId).Name;
+        Click(PanelWeaponControler.m_pIns.GetComponentsInChildren<WeaponItemScript>().First(w => w.m_Name.text == name).transform);
+    }
+
+    [Theory]
+    [InlineData(2000, true)]
+    [InlineData(1999, false)]
+    public void BuyingAHeroWithGoldOwnsAndEquipsItOnlyWhenPaid(int gold, bool bought)
+    {
+        EnterShop("Hero", gold, 0);
+        Do("click PanelHeroControler OnNextClick", "click PanelHeroControler OnBuyClick");
+        Assert.Equal(bought, Util.IsHaveHeroOrMech(4));
+        Assert.Equal(bought ? 0 : gold, Save.GoldSize);
+        Assert.Equal(bought ? 4 : 1, Save.HeroId);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void WeaponUpgradeMovesTheOwnedWeaponToItsNextIdForItsPrice()
+    {
+        EnterShop("Weapon", 1000, 0);
+        ChooseWeapon(1);
+        Do("click PanelWeaponControler OnUpgradeClick", "click PanelWeaponUpgradesControler OnUpgradeClick");
+        Assert.Equal(101, Util.GetCurrMaxID(true, 1));
+        Assert.Equal(1000 - DataManager.WeaponUpgrades.GetObject(1).Gold, Save.GoldSize);
+        GameRunningData.Load();
+        Assert.Equal(101, GameRunningData.Instance.WeaponsUpgradesFlag[1]);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AmmoBoxBoughtWithGoldIsAddedToTheSave()
+    {
+        Save.WeaponsBuyFlag.Add(4);
+        GameRunningData.SaveWeaponAmmo(new BattleWeapon() { WeaponId = 4, Ammo = 10, AmmoBox = 2 });
+        EnterShop("Weapon", 500, 0);
+        ChooseWeapon(4);
+        Do("click PanelWeaponControler OnBuyAmmoBox");
+        Assert.Equal(3, GameRunningData.LoadWeaponAmmo(4).AmmoBox);
+        Assert.Equal(500 - DataManager.Weapons.GetObject(4).AmmoBoxGold, Save.GoldSize);
+        NoExceptions();
+    }
+}
