@@ -22,6 +22,10 @@ public static class TaskControler
 
     public static void SaveTask(Task task)
     {
+        // 领奖时任务从“待领奖”回到“进行中”：记下领过奖的任务，它不会再完成一次
+        if (task.taskStatus == Task.TaskStatus.UnFinish && GameRunningData.LoadData("TaskId", 1) == task.taskId
+            && GameRunningData.LoadData("TaskStatus", 0) == (int)Task.TaskStatus.UnSubmit)
+            GameRunningData.SaveData("TaskSubmitted", task.taskId);
         GameRunningData.SaveData("TaskId", task.taskId);
         GameRunningData.SaveData("TaskProgress", task.progress);
         GameRunningData.SaveData("TaskStatus", (int)task.taskStatus);
@@ -49,7 +53,7 @@ public static class TaskControler
 
     private static void AddProgress(Task task, TaskData data, int count)
     {
-        if (task.taskStatus != Task.TaskStatus.UnFinish)
+        if (task.taskStatus != Task.TaskStatus.UnFinish || GameRunningData.LoadData("TaskSubmitted", 0) == task.taskId)
             return;
         task.progress = Mathf.Min(task.progress + count, data.TargerCount);
         if (task.progress >= data.TargerCount)

@@ -3,7 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    public static float soundVolume = 1f;
+    /// <summary>Kept in PlayerPrefs ("Sound"), as NGUI keeps it.</summary>
+    public static float soundVolume
+    {
+        get { return PlayerPrefs.GetFloat("Sound", 1f); }
+        set { PlayerPrefs.SetFloat("Sound", value); }
+    }
 
     public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f); }
     /// <summary>No sound device: a clip is "played" when sound is on; nothing is heard.</summary>

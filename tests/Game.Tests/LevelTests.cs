@@ -58,4 +58,18 @@ public class LevelTests : GameTest
         Assert.True(task.button.Find("GOButton").gameObject.activeSelf);
         Assert.Equal(Task.TaskStatus.UnFinish, TaskControler.LoadTask().taskStatus);
     }
+
+    [Fact]
+    public void LastTaskOnceSubmittedDoesNotFinishAgain()
+    {
+        GameRunningData.SaveData("TaskId", 8);
+        EnterLevelScene(8);
+        Do("click TaskUIController Invoke_OpenTask");
+        int gold = Save.GoldSize;
+        Click(Object.FindObjectOfType<TaskUIController>().button.Find("SubmitButton"));
+        Assert.Equal(gold + DataManager.TaskData.GetObject(8).RewardGold, Save.GoldSize);
+        Task task = TaskControler.LoadTask();
+        Assert.Equal(8, task.taskId);
+        Assert.Equal(Task.TaskStatus.UnFinish, task.taskStatus);
+    }
 }
