@@ -40,7 +40,7 @@ namespace Play
             plane.size = new Vector2(2, 1.2f);
             plane.center = new Vector2(0, 0.6f);
 
-            GameObject camera = Engine.CreateRoot("Main Camera", typeof(Camera), typeof(CameraFollower), typeof(CameraShakeZoom));
+            GameObject camera = Engine.CreateRoot("Main Camera", typeof(Camera), typeof(ScreenAdapt), typeof(CameraFollower), typeof(CameraShakeZoom));
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, -0.5f, -10);
             CameraFollower follower = camera.GetComponent<CameraFollower>();
@@ -55,6 +55,8 @@ namespace Play
             ui.Medical_BuyItem.name = "MedicalButton";
             ui.Grenades_BuyItem.name = "GrenadesButton";
             Under(ui.transform, "FireButton", typeof(FireButton)).GetComponent<FireButton>().axisName = "Fire";
+            Under(ui.transform, "Joystick", typeof(VirtualJoystick)).GetComponent<VirtualJoystick>().cameraObject = ui.uiCamera.gameObject;
+            Under(ui.transform, "QuestInfo", typeof(QuestInfo));
             foreach (string side in new[] { "Left", "Right" })
                 foreach (string part in new[] { "GirlText", "GirlNme", "NPC" })
                     ui.GetComponent<GuideUIControler>().GirlSay.Find(side + "/" + part);
@@ -85,6 +87,7 @@ namespace Play
             mechControl.hero = null;
 
             Engine.CreateRoot("Loading", typeof(Loading));
+            Engine.CreateRoot("LoadingMask", typeof(LoadingMaskPanel));
 
             DialogUIControl dialogs = Engine.CreateRoot("DialogUI", typeof(DialogUIControl)).GetComponent<DialogUIControl>();
             Under(dialogs.OtherTransform, "BuyBullets", typeof(DialogBuyAmmo)).GetComponent<DialogBuyAmmo>().bgSprites = Sprites(5);

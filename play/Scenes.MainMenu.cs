@@ -53,6 +53,7 @@ namespace Play
             SimpleDialog tips = Engine.CreateRoot("SimpleDialog", typeof(SimpleDialog)).GetComponent<SimpleDialog>();
             ItemSlots(tips.m_Item);
             Engine.CreateRoot("Loading", typeof(Loading));
+            Engine.CreateRoot("LoadingMask", typeof(LoadingMaskPanel));
         }
 
         /// <summary>The object at a path under a scene object (placeholder content: blank objects are made on the way), with these components.</summary>
