@@ -63,4 +63,17 @@ public class ShopTests : GameTest
         Assert.Equal(500 - DataManager.Weapons.GetObject(4).AmmoBoxGold, Save.GoldSize);
         NoExceptions();
     }
+
+    [Fact]
+    public void MechUpgradeTakesGoldAndFragments()
+    {
+        MechUpgrades upgrade = DataManager.MechUpgrades.GetObject(51);
+        FragmentUtils.AddFragment(Fragment_Type.Mech, FragmentUtils.GetFragmentIDByHeroMechID(51), upgrade.Fragment);
+        EnterShop("Mech", upgrade.Gold, 0);
+        Do("click PanelMechControler OnUpgradeClick", "click PanelMechUpgradesControler OnUpgradeClick");
+        Assert.Equal(upgrade.ToId, Util.GetCurrMaxID(false, 51));
+        Assert.Equal(0, Save.GoldSize);
+        Assert.Equal(0, FragmentUtils.GetMechFragment(51));
+        NoExceptions();
+    }
 }
