@@ -19,7 +19,8 @@ namespace UnityEngine
 
         [SerializeField] internal List<AnimEvent> events = new List<AnimEvent>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly List<KeyValuePair<AnimEvent, float>> pending = new List<KeyValuePair<AnimEvent, float>>();
+        class Due { public AnimEvent e; public float left; }
+        readonly List<Due> pending = new List<Due>();
 
         public float speed { get; set; } = 1;
         public string currentState { get; private set; }
@@ -29,7 +30,7 @@ namespace UnityEngine
             bool old = GetBool(name);
             parameters[name] = value;
             if (value && !old) Fire(name);
-            if (!value) pending.RemoveAll(p => p.Key.name == name);
+            if (!value) pending.RemoveAll(p => p.e.name == name);
         }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -42,7 +43,7 @@ namespace UnityEngine
         void Fire(string name)
         {
             foreach (AnimEvent e in events)
-                if (e.name == name) pending.Add(new KeyValuePair<AnimEvent, float>(e, e.delay));
+                if (e.name == name) pending.Add(new Due { e = e, left = e.delay });
         }
 
         /// <summary>Enabling enters the default state: the events named Entry (an effect whose clip plays once).</summary>
@@ -54,14 +55,11 @@ namespace UnityEngine
             foreach (Animator a in Object.FindObjectsOfType(typeof(Animator)).Cast<Animator>())
             {
                 if (!a.enabled || a.pending.Count == 0) continue;
-                foreach (var p in a.pending.ToArray())
+                foreach (Due p in a.pending.ToArray())
                 {
-                    int i = a.pending.IndexOf(p);
-                    if (i < 0) continue;
-                    float left = p.Value - Time.deltaTime * a.speed;
-                    if (left > 0) { a.pending[i] = new KeyValuePair<AnimEvent, float>(p.Key, left); continue; }
-                    a.pending.RemoveAt(i);
-                    a.gameObject.SendMessage(p.Key.message, string.IsNullOrEmpty(p.Key.arg) ? null : p.Key.arg, SendMessageOptions.DontRequireReceiver);
+                    p.left -= Time.deltaTime * a.speed;
+                    if (p.left <= 0 && a.pending.Remove(p))
+                        a.gameObject.SendMessage(p.e.message, string.IsNullOrEmpty(p.e.arg) ? null : p.e.arg, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }
