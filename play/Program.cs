@@ -61,30 +61,31 @@ namespace Play
         /// <summary>An axis or button name may have spaces ("Change Weapon"): all words between the command and the value.</summary>
         static string Name(string[] t) { return string.Join(" ", t, 1, t.Length - 2); }
 
-        /// <summary>click Component method [args]: runs the handler as a wired NGUI button does;
-        /// click path/to/object: the NGUI click on that object (its OnClick message).</summary>
+        /// <summary>click Component method [args]: a tap on a shown and enabled button whose onClick runs that handler
+        /// (with those arguments, when given); click path/to/object: a tap on that object. A tap, as NGUI sends it:
+        /// pressed for a frame (OnPress), released, clicked (OnClick).</summary>
         static void Click(string[] t)
         {
-            if (t.Length == 2)
-            {
-                GameObject go = Find(t[1]);
-                if (go == null) { Console.WriteLine("no object " + t[1]); return; }
-                go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-                return;
-            }
-            Type type = Engine.FindType(t[1]);
-            // a wired button reaches its target even when the target's panel is hidden; a shown one comes first
-            MonoBehaviour target = type == null ? null : Engine.LiveObjects().OrderBy(go => !go.activeInHierarchy)
-                .SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
-            if (target == null) { Console.WriteLine("no live " + t[1]); return; }
-            MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == t[2] && x.GetParameters().Length == t.Length - 3);
-            if (m == null) { Console.WriteLine(t[1] + " has no method " + t[2] + " taking " + (t.Length - 3) + " arguments"); return; }
-            EventDelegate del = new EventDelegate(target, t[2]);
-            ParameterInfo[] ps = m.GetParameters();
-            del.parameters = ps.Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, t[3 + i])
-                : Convert.ChangeType(t[3 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            del.Execute();
+            GameObject go = t.Length == 2 ? Find(t[1]) : Button(t[1], t[2], t.Skip(3).ToArray());
+            if (go == null) { Console.WriteLine("nothing shown to click for " + string.Join(" ", t, 1, t.Length - 1)); return; }
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            Engine.Step();
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        static GameObject Button(string component, string method, string[] args)
+        {
+            Type type = Engine.FindType(component);
+            UIButton button = type == null ? null : Object.FindObjectsOfType(typeof(UIButton)).Cast<UIButton>().FirstOrDefault(b => b.isEnabled && b.enabled
+                && b.onClick.Any(d => d != null && type.IsInstanceOfType(d.target) && d.methodName == method && (args.Length == 0 || Args(d).SequenceEqual(args))));
+            return button == null ? null : button.gameObject;
+        }
+
+        /// <summary>A button's arguments as they are typed (an object by its name).</summary>
+        static string[] Args(EventDelegate d)
+        {
+            return (d.parameters ?? new object[0]).Select(p => p is Object o ? o.name : Convert.ToString(p, CultureInfo.InvariantCulture)).ToArray();
         }
 
         /// <summary>An active object by its path from a scene root (nothing is made up on the way).</summary>

@@ -28,17 +28,25 @@ namespace Play
             battle.hero = null;
             UnityEngine.Object.Destroy(battle.quest.gameObject);
             battle.quest = null;
-            battle.statsPanel.gameObject.SetActive(false);
-            battle.pausePanel.gameObject.SetActive(false);
-            // the plane that takes the hero away: a real object, since characters look for a Character on what they touch
+            BattlePausePanelController pause = battle.pausePanel;
+            UiButton(pause, "Resume", pause, "OnResumeClick");
+            UiButton(pause, "Back", pause, "OnBackClick");
+            pause.gameObject.SetActive(false);
+            BattleStatsPanelController stats = battle.statsPanel;
+            BattleStatsPanelEndSlot endSlot = stats.win.endSlot;
+            UiButton(stats.touch, ".", stats, "OnTouchClick");
+            UiButton(endSlot, "Card", endSlot, "OnCardClick");
+            UiButton(endSlot.continueButton, ".", endSlot, "OnContinueClick");
+            stats.gameObject.SetActive(false);
+            // the plane that takes the hero away: a real object, since characters look for a Character on what they touch;
+            // its trigger is where it lands, which the hero's feet reach by walking (MissionComplete)
             UnityEngine.Object.Destroy(battle.missionComplete);
             battle.missionComplete = new GameObject("missionComplete");
             battle.missionComplete.transform.SetParent(battle.transform, false);
             battle.missionComplete.AddComponent<MissionComplete>();
             BoxCollider2D plane = battle.missionComplete.AddComponent<BoxCollider2D>();
             plane.isTrigger = true;
-            plane.size = new Vector2(2, 1.2f);
-            plane.center = new Vector2(0, 0.6f);
+            plane.size = new Vector2(2, 0.4f);
 
             GameObject camera = Engine.CreateRoot("Main Camera", typeof(Camera), typeof(ScreenAdapt), typeof(CameraFollower), typeof(CameraShakeZoom));
             camera.tag = "MainCamera";
@@ -49,6 +57,7 @@ namespace Play
 
             // HUD; the guide copies its buttons, found by name
             BattleUIController ui = Engine.CreateRoot("BattleUI", typeof(BattleUIController), typeof(GuideUIControler)).GetComponent<BattleUIController>();
+            UiButton(ui, "PauseButton", battle, "TogglePause");
             ui._switchButton.name = "SwitchButton";
             ui.rollButton.name = "RollButton";
             ui.mechControl.name = "MechButton";
@@ -57,9 +66,7 @@ namespace Play
             Under(ui.transform, "FireButton", typeof(FireButton)).GetComponent<FireButton>().axisName = "Fire";
             Under(ui.transform, "Joystick", typeof(VirtualJoystick)).GetComponent<VirtualJoystick>().cameraObject = ui.uiCamera.gameObject;
             Under(ui.transform, "QuestInfo", typeof(QuestInfo));
-            foreach (string side in new[] { "Left", "Right" })
-                foreach (string part in new[] { "GirlText", "GirlNme", "NPC" })
-                    ui.GetComponent<GuideUIControler>().GirlSay.Find(side + "/" + part);
+            GuideParts(ui.GetComponent<GuideUIControler>());
             UnityEngine.Object.Destroy(ui.lifeBar.gameObject);
             ui.lifeBar = Under(ui.transform, "LifeBar", typeof(HeroLifeBar)).GetComponent<HeroLifeBar>();
             Transform bossBar = ui.transform.Find("BossBar");
@@ -67,6 +74,7 @@ namespace Play
             bossBar.gameObject.SetActive(false);
             for (int i = 0; i < 4; i++) ui._damageEffect.transform.Find("Blood" + i);
             ui.battleGo.gameObject.SetActive(false);
+            ui.combo.Number.transform.SetParent(ui.combo.Bg.transform, false);
             EventDelegate.Add(ui.combo.Number.GetComponent<TweenScale>().onFinished, ui.combo.OnComboTweenFinish);
             ui.Medical_BuyItem.itemType = Item_Type.Medical;
             ui.Grenades_BuyItem.itemType = Item_Type.Grenade;
@@ -75,7 +83,7 @@ namespace Play
             {
                 SelectWeaponButton select = Under(ui._switchButton.weaponBarObject.transform, "Weapon" + i, typeof(SelectWeaponButton)).GetComponent<SelectWeaponButton>();
                 select.axisName = "Change Weapon";
-                select.value = i;
+                select.value = i + 0.5f; // the slot is its whole part; 0 is no input
                 select.m_bgSprites = Sprites(5);
                 select.select = new Sprite();
                 select.GetComponent<UI2DSprite>().sprite2D = new Sprite();
@@ -86,20 +94,17 @@ namespace Play
             UnityEngine.Object.Destroy(mechControl.hero.gameObject);
             mechControl.hero = null;
 
-            Engine.CreateRoot("Loading", typeof(Loading));
-            Engine.CreateRoot("LoadingMask", typeof(LoadingMaskPanel));
-
-            DialogUIControl dialogs = Engine.CreateRoot("DialogUI", typeof(DialogUIControl)).GetComponent<DialogUIControl>();
-            Under(dialogs.OtherTransform, "BuyBullets", typeof(DialogBuyAmmo)).GetComponent<DialogBuyAmmo>().bgSprites = Sprites(5);
-            Under(dialogs.OtherTransform, "BuyGem", typeof(DialogUIBuyControl)).transform.Find("Ok");
-            Under(dialogs.OtherTransform, "BuyGold", typeof(DialogUIBuyControl)).transform.Find("Ok");
-            Under(dialogs.OtherTransform, "Buy_Fail", typeof(DialogBean));
-            Under(dialogs.OtherTransform, "Mech", typeof(DialogBean));
-
-            // the gift panels offered in battle, each with its Ok button
-            GiftUIControl gifts = Engine.CreateRoot("GiftUI", typeof(GiftUIControl)).GetComponent<GiftUIControl>();
-            foreach (string gift in new[] { "FUHUO", "WUQI", "XINSHOU", "XINREN", "DAOJV" })
-                gifts.OtherTransform.Find(gift).Find("Ok");
+            // the layers of every scene, with the ammo dialog (its pages: level max, change weapon, buy weapon) and the mech dialog
+            DialogUIControl dialogs = Layers();
+            DialogBuyAmmo ammo = Under(dialogs.OtherTransform, "BuyBullets", typeof(DialogBuyAmmo)).GetComponent<DialogBuyAmmo>();
+            ammo.bgSprites = Sprites(5);
+            ammo.levelMax_Button.transform.SetParent(ammo.rightTransform.Find("LevelMax"), false);
+            UiButton(ammo.levelMax_Button, ".", ammo, "OnLevelMax");
+            UiButton(ammo.rightTransform, "ChangeWeapon/Ok", ammo, "OnChangeWeapon");
+            UiButton(ammo.rightTransform, "BuyWeapon/Ok", ammo, "OnBuyWeapon");
+            UiButton(ammo, "BuyAmmo", ammo, "OnBuyAmmo");
+            UiButton(ammo, "Close", ammo, "OnCloseClick");
+            Dialog(dialogs, "Mech", typeof(DialogBean));
         }
     }
 }

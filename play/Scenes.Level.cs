@@ -114,7 +114,13 @@ namespace Play
             UiButton(daily.CloseButton, ".", daily, "OnDailyReceiveClick");
             daily.gameObject.SetActive(false);
 
-            // 引导：对话框的左右两边
+            GuideParts(guide);
+        }
+
+        /// <summary>The guide's dialog (its left and right sides) inside its mask, hidden until a guide zone starts.</summary>
+        static void GuideParts(GuideUIControler guide)
+        {
+            guide.GirlSay.SetParent(guide.Mask.transform, false);
             guide.Mask.SetActive(false);
             guide.GirlSay.gameObject.SetActive(false);
             foreach (string side in new[] { "Left", "Right" })

@@ -25,8 +25,7 @@ namespace Play
             AudioManager audio = AudioManager.Instance;
             foreach (string b in new[] { "Music:UpdateMusicVolume", "Sound:UpdateSoundVolum" })
                 for (int on = 0; on <= 1; on++)
-                    UiButton(setting, b.Split(':')[0] + (on == 1 ? "On" : "Off"), audio, b.Split(':')[1], (float)on)
-                        .GetComponent<UIButton>().onClick.Add(new EventDelegate(GameRunningData.Save));
+                    UiButton(setting, b.Split(':')[0] + (on == 1 ? "On" : "Off"), audio, b.Split(':')[1], (float)on);
             GiftIcon(menu.m_Dhjl, ProbablyDisplayIcon.GiftIcon.Dhjl);
             GiftIcon(menu.m_Beginner, ProbablyDisplayIcon.GiftIcon.Beginner);
             GiftIcon(menu.m_GoldIcon, ProbablyDisplayIcon.GiftIcon.Gold);
@@ -38,8 +37,8 @@ namespace Play
             Layers();
         }
 
-        /// <summary>The layers above the screens that both menu scenes have: gifts, dialogs, tips, loading.</summary>
-        static void Layers()
+        /// <summary>The layers above the screens that every scene has: gifts, dialogs, tips, loading.</summary>
+        static DialogUIControl Layers()
         {
             GiftUIControl gifts = Engine.CreateRoot("GiftUI", typeof(GiftUIControl), typeof(UIPanel), typeof(TweenScale)).GetComponent<GiftUIControl>();
             foreach (string name in new[] { "XINSHOU", "XINREN", "HUANGJIN", "ZHOUMO", "SHUJIA", "FUBEN", "DAOJV", "FUHUO", "WUQI", "CHAOZHI" })
@@ -52,8 +51,12 @@ namespace Play
 
             SimpleDialog tips = Engine.CreateRoot("SimpleDialog", typeof(SimpleDialog)).GetComponent<SimpleDialog>();
             ItemSlots(tips.m_Item);
-            Engine.CreateRoot("Loading", typeof(Loading));
+            // Loading shows only its LoadingTank: the tip and the tank are in it
+            Loading loading = Engine.CreateRoot("Loading", typeof(Loading)).GetComponent<Loading>();
+            foreach (Component part in new Component[] { loading.loadingStaticLable, loading.loadingAnimLable, loading.animTank })
+                part.transform.SetParent(loading.transform.Find("LoadingTank"), false);
             Engine.CreateRoot("LoadingMask", typeof(LoadingMaskPanel));
+            return dialogs;
         }
 
         /// <summary>The object at a path under a scene object (placeholder content: blank objects are made on the way), with these components.</summary>

@@ -1,7 +1,9 @@
 // Stand-in for Unity's AndroidJavaClass / AndroidJavaObject: the Android side of the game (UnityPlayer's activity,
 // the operator's billing and login SDK, analytics) on a device without that SDK. Each call is logged and answered
 // as such a device answers: a purchase or a login answers unpaid / failed through the callback message the game
-// waits for, Exit quits, analytics are dropped. Only a test's own call to AnswerPaidForTests makes it answer paid.
+// waits for, Exit quits, analytics are dropped; the operator's switches (getSpecificFunction: the complaint button,
+// the weekend gift) answer what CallJavaManager answers without the SDK. Only a test's own call to
+// AnswerPaidForTests makes it answer paid.
 using System;
 using System.Linq;
 

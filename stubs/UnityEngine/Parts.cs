@@ -69,6 +69,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal virtual bool Overlaps(Collider2D other) { return false; }
+        public virtual bool OverlapPoint(Vector2 point) { return false; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -83,6 +84,13 @@ namespace UnityEngine
             Vector2 half = new Vector2(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)) / 2;
             min = (Vector2)c - half;
             max = (Vector2)c + half;
+        }
+
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector2 min, max;
+            Bounds(out min, out max);
+            return min.x <= point.x && point.x <= max.x && min.y <= point.y && point.y <= max.y;
         }
 
         internal override bool Overlaps(Collider2D other)

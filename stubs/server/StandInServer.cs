@@ -1,7 +1,8 @@
 // Stand-in for the game's two web services, a small HTTP listener bound to 127.0.0.1:
 //   /plugin/servertime.php    the server time, "DATE:" and the current time (ServerTime parses it);
 //   /opbcontrol/pmcontrol     the operator's control service: checks the request's md5 signature and answers the
-//                             game's and channel's ids with the functions enabled for them (SpecificFunction).
+//                             game's and channel's ids with the functions enabled for them (SpecificFunction asks;
+//                             nothing in the game reads the answer).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

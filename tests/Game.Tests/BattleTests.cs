@@ -42,6 +42,11 @@ public class BattleTests : GameTest
         Assert.True(Fight(() => Battle.quest.isFinished, 120));
         Assert.True(kill.counter >= 20);
         Assert.True(Battle.missionComplete.activeSelf);
+        // the plane lands away from the hero, who walks to it
+        Do("axis Fire 0", "axis Horizontal 0", "wait 1");
+        Assert.False(Battle.isComplete);
+        Do("axis Vertical " + (Battle.missionComplete.transform.position.y > Battle.hero.transform.position.y ? 1 : -1));
+        Assert.True(WaitFor(() => Battle.isComplete, 5));
         NoExceptions();
     }
 
@@ -155,7 +160,7 @@ public class BattleTests : GameTest
         float t = Time.time;
         Engine.Run(1);
         Assert.Equal(t, Time.time);
-        Do("click BattleScene TogglePause");
+        Do("click BattlePausePanelController OnResumeClick");
         Assert.Equal(1, Time.timeScale);
         Assert.False(Battle.pausePanel.gameObject.activeSelf);
     }

@@ -35,7 +35,7 @@ public class LevelTests : GameTest
     public void FinishedTaskPaysOnceThenTheNextTaskFollows()
     {
         EnterLevelScene(1);
-        Do("click TaskUIController Invoke_OpenTask");
+        Click(MapUIControler.m_pIns.taskButton.transform);
         TaskUIController task = Object.FindObjectOfType<TaskUIController>();
         Transform submit = task.button.Find("SubmitButton");
         Assert.True(submit.gameObject.activeSelf);
@@ -52,10 +52,13 @@ public class LevelTests : GameTest
     public void UnfinishedTaskOffersToGoNotToSubmit()
     {
         EnterLevelScene(0);
-        Do("click TaskUIController Invoke_OpenTask");
+        Click(MapUIControler.m_pIns.taskButton.transform);
         TaskUIController task = Object.FindObjectOfType<TaskUIController>();
         Assert.False(task.button.Find("SubmitButton").gameObject.activeSelf);
         Assert.True(task.button.Find("GOButton").gameObject.activeSelf);
+        int gold = Save.GoldSize;
+        Do("click TaskUIController Invoke_submitTask");
+        Assert.Equal(gold, Save.GoldSize);
         Assert.Equal(Task.TaskStatus.UnFinish, TaskControler.LoadTask().taskStatus);
     }
 
@@ -64,7 +67,7 @@ public class LevelTests : GameTest
     {
         GameRunningData.SaveData("TaskId", 8);
         EnterLevelScene(8);
-        Do("click TaskUIController Invoke_OpenTask");
+        Click(MapUIControler.m_pIns.taskButton.transform);
         int gold = Save.GoldSize;
         Click(Object.FindObjectOfType<TaskUIController>().button.Find("SubmitButton"));
         Assert.Equal(gold + DataManager.TaskData.GetObject(8).RewardGold, Save.GoldSize);

@@ -33,10 +33,16 @@ public class MenuTests : GameTest
     [Fact]
     public void MusicVolumeSetInTheSettingsIsInTheNextSave()
     {
+        Save.CurrLevel = 2;
+        GameRunningData.Save();
         Play("MainMenu");
         Click(MainmenuUIControler.m_pIns.transform.Find("SettingButton"));
         Click(MainmenuUIControler.m_pIns.Setting.transform.Find("MusicOff"));
+        Click(MainmenuUIControler.m_pIns.Setting.transform.Find("Close"));
         Assert.False(AudioManager.Instance.audio.isPlaying);
+        // the map saves the game when it opens on a new day
+        Do("click MainmenuUIControler Invoke_StartGame");
+        Assert.True(WaitFor(() => Application.loadedLevelName == "Level", 10));
         Do("quit");
         GameRunningData.Load();
         Assert.Equal(0, GameRunningData.Instance.musicVolume);
