@@ -50,7 +50,8 @@ public static class FragmentUtils
 
     public static int GetFragmentBaseID(int fragmentId)
     {
-        return Util.GetOriginalID(fragmentId / 100);
+        // 没有碎片（0）的奖励行没有对应的英雄
+        return fragmentId < 100 ? -1 : Util.GetOriginalID(fragmentId / 100);
     }
 
     public static int GetFragmentIDByHeroMechID(int id)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 金币钻石商店（BuyData 1~8）：钻石包用钱买（计费点），金币包用钻石换，与同价的钻石包等值（1 钻石 = 100 金币）
+/// 金币钻石商店（BuyData 1~8）：金币包和钻石包都用钱买（计费点）
 /// </summary>
 public class PaneBuyControler : DialogBean
 {
@@ -17,27 +17,6 @@ public class PaneBuyControler : DialogBean
     public void OnBuyClick(int id)
     {
         BuyData data = DataManager.GetBuyDataByID(id);
-        if (data.Gem > 0)
-        {
-            DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, 0, data.Gem, true, false);
-            return;
-        }
-        int gem = data.Gold / 100;
-        if (!Util.CanBuy(0, gem))
-        {
-            DialogUIControl.Instance.ShowBuyGemsDialog(true, 0, gem);
-            return;
-        }
-        GameRunningData.Instance.GemSize -= gem;
-        Util.GetItem(Item_Type.Gold, 0, data.Gold, true);
-        if (GameUIControler.m_pIns != null)
-        {
-            GameUIControler.m_pIns.RefreshGoldAndGem();
-        }
-        if (BattleScene.Instance != null)
-        {
-            BattleScene.Instance.AddGem(0);
-            BattleScene.Instance.AddGold(0);
-        }
+        DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, data.Gold, data.Gem, true, false);
     }
 }

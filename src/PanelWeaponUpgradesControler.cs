@@ -126,6 +126,9 @@ public class PanelWeaponUpgradesControler : MonoBehaviour
         GameRunningData.Instance.WeaponsUpgradesFlag[Util.GetOriginalID(FromWeaponData.Id)] = toId;
         GameRunningData.Instance.AchievementWeaponUpgrades += times;
         TaskControler.TypeUpgrade(1, times);
+        // 装备着的槽位也换成升级后的 id（武器界面关闭时才整体同步槽位）
+        foreach (BattleWeapon w in GameRunningData.Instance.Weapons)
+            if (w != null && w.WeaponId == FromWeaponData.Id) w.WeaponId = toId;
         GameRunningData.Save();
 
         ShopUIControler.m_pIns.RefreshGoldAndGem();

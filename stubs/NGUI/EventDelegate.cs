@@ -14,7 +14,6 @@ public class EventDelegate
     [NonSerialized] Callback mCachedCallback;
     /// <summary>Arguments of the method (NGUI's parameters), for methods that take them.</summary>
     [NonSerialized] public object[] parameters;
-    public bool oneShot;
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCachedCallback = call; }
@@ -43,13 +42,8 @@ public class EventDelegate
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
-        for (int i = 0; i < list.Count; )
-        {
-            EventDelegate del = list[i];
-            if (del == null) { i++; continue; }
-            del.Execute();
-            if (del.oneShot && i < list.Count && list[i] == del) list.RemoveAt(i); else i++;
-        }
+        for (int i = 0; i < list.Count; i++)
+            if (list[i] != null) list[i].Execute();
     }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)

@@ -170,13 +170,6 @@ namespace UnityEngine
             if (!Engine.SendToObject(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in _transform.children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, value, options);
-        }
 
         public static GameObject Find(string name)
         {
@@ -189,7 +182,5 @@ namespace UnityEngine
         public Camera camera { get { return Engine.Get<Camera>(this); } }
         public AudioSource audio { get { return Engine.Get<AudioSource>(this); } }
         public Collider2D collider2D { get { return Engine.Get<Collider2D>(this); } }
-        public Rigidbody2D rigidbody2D { get { return Engine.Get<Rigidbody2D>(this); } }
-        public Renderer renderer { get { return Engine.Get<Renderer>(this); } }
     }
 }

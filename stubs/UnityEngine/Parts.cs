@@ -34,7 +34,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; Fire(name); }
         public void ResetTrigger(string name) { parameters.Remove(name); }
@@ -131,7 +130,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public float mass = 1, drag, gravityScale = 1;
-        public bool fixedAngle, isKinematic;
+        public bool fixedAngle;
     }
 
     /// <summary>Orthographic: world units map to the screen around the camera's position.</summary>
@@ -174,7 +173,6 @@ namespace UnityEngine
             if (isPlaying) Console.WriteLine("[audio] play " + clip.name);
         }
         public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Renderer : Component

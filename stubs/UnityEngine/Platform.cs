@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; internal set; } = "";
         public static int targetFrameRate { get; set; }
-        public static string persistentDataPath { get { return Engine.DataPath; } }
         public static void LoadLevel(string name) { Engine.RequestScene(name, null); }
         public static AsyncOperation LoadLevelAsync(string name) { return new AsyncOperation(name); }
         public static void Quit()
@@ -88,7 +87,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -156,7 +154,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value + 0.0); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); }
         public static void DeleteAll() { Data.Clear(); }
         public static void Save()
         {

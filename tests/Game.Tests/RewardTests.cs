@@ -89,10 +89,12 @@ public class RewardTests : GameTest
         AchievementItem[] items = MedalUIControler.m_pIns.GetComponentsInChildren<AchievementItem>();
         AchievementItem reached = items.Single(i => i._achievementData.Id == 1);
         Assert.True(reached._ReceiveButton.activeSelf);
-        Assert.False(items.Single(i => i._achievementData.Id == 3)._ReceiveButton.activeSelf);
+        AchievementItem unreached = items.Single(i => i._achievementData.Id == 2);
+        Assert.False(unreached._ReceiveButton.activeSelf);
+        Assert.Equal("60/500", string.Concat(unreached._ProgressGameObject.GetComponentsInChildren<UILabel>().Select(l => l.text)));
 
         int gold = Save.GoldSize;
-        new EventDelegate(reached, "OnReceive").Execute();
+        Click(reached._ReceiveButton.transform);
         Engine.Run(1);
         Assert.Equal(gold + 500, Save.GoldSize);
         Assert.Contains(1, Save.ReceivedAchievement);

@@ -48,6 +48,7 @@ public class ShopTests : GameTest
         Assert.Equal(1000 - DataManager.WeaponUpgrades.GetObject(1).Gold, Save.GoldSize);
         GameRunningData.Load();
         Assert.Equal(101, GameRunningData.Instance.WeaponsUpgradesFlag[1]);
+        Assert.Equal(101, GameRunningData.Instance.Weapons[0].WeaponId);
         NoExceptions();
     }
 
