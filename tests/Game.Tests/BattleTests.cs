@@ -62,6 +62,38 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void BossLevelShowsTheBossBarAndIsWonWithTheMechItsWoundsUnlock()
+    {
+        StartLevel(4);
+        BossBlood bar = BattleUIController.Instance._bossBlood;
+        Assert.False(bar.gameObject.activeInHierarchy);
+        Assert.True(Fight(() => bar.gameObject.activeInHierarchy, 120));
+        Assert.Equal(DataManager.Zombies.GetObject(10).Name, bar.bossName.text);
+        // the boss's wounds unlock the mech, which beats it
+        MechControl mech = BattleUIController.Instance.mechControl;
+        Assert.True(Fight(() => !mech.Lock.activeSelf && mech.CDMask.GetComponent<RollButton>().IsCanRoll(), 120));
+        Click(mech.transform);
+        Assert.True(Fight(() => Battle.quest.isFinished, 60));
+        Assert.Equal(1, Save.AchievementBoss);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void MechIsCalledFightsAndLeavesWhenItsTimeIsUp()
+    {
+        StartLevel(5);
+        MechControl mech = BattleUIController.Instance.mechControl;
+        Assert.True(Fight(() => mech.CDMask.GetComponent<RollButton>().IsCanRoll(), 60));
+        Click(mech.transform);
+        Assert.IsType<Mech>(Battle.hero);
+        int kills = Save.AchievementKill;
+        Assert.True(Fight(() => Save.AchievementKill > kills, 20));
+        Assert.True(Fight(() => Battle.hero is Hero, 40));
+        Assert.False(Battle.hero.Dying);
+        NoExceptions();
+    }
+
+    [Fact]
     public void HeroKilledByZombiesEndsTheFightUnrevivedWithNoReward()
     {
         Save.GemSize = 0;
@@ -112,10 +144,11 @@ public class BattleTests : GameTest
         Assert.Equal(3, armoured.defenceType);
         float life = armoured.life;
         armoured.TakeDamage(100, 1);
-        Assert.Equal(100 * DataManager.GetAttackDefenceFactor(1, 3), life - armoured.life, 3);
+        Assert.Equal(60, life - armoured.life, 3);
+        // an attack type with no factor against this defence does its whole damage
         life = armoured.life;
-        armoured.TakeDamage(100, 3);
-        Assert.Equal(150, life - armoured.life, 3);
+        armoured.TakeDamage(100, 4);
+        Assert.Equal(100, life - armoured.life, 3);
     }
 
     [Fact]

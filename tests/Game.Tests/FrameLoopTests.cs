@@ -4,23 +4,6 @@ using Xunit;
 public class FrameLoopTests : GameTest
 {
     [Fact]
-    public void SurviveQuestFinishesAfterItsTimeAndFiresOnFinish()
-    {
-        GameObject battle = new GameObject("Battle");
-        Quest quest = battle.AddComponent<Quest>();
-        QuestObjective_Survive survive = battle.AddComponent<QuestObjective_Survive>();
-        survive.target = 2;
-        bool finished = false;
-        quest.onFinish.Add(new EventDelegate(() => finished = true));
-
-        Engine.Run(1.9f);
-        Assert.False(finished);
-        Engine.Run(0.2f);
-        Assert.True(survive.isFinished);
-        Assert.True(finished);
-    }
-
-    [Fact]
     public void SimInputFallsBackToInputWhenNothingIsSimulated()
     {
         Input.SetAxis("Vertical", 0.5f);

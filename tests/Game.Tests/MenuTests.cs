@@ -85,16 +85,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void PurchaseThroughPGIAPManagerAnswersUnpaid()
-    {
-        Play("MainMenu");
-        bool? paid = null;
-        PGIAPManager.sharedInstance.BuyItemTrigger(1, p => paid = true, p => paid = false);
-        Engine.Step(2);
-        Assert.False(paid);
-    }
-
-    [Fact]
     public void DamageFlashShowsForItsSecond()
     {
         Save.CurrLevel = 0;

@@ -52,6 +52,28 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void MoneyGiftAnsweredPaidGrantsItsItemsOnce()
+    {
+        GiftData gift = DataManager.GiftDatas.GetObject(1);
+        AndroidJavaObject.AnswerPaidForTests(true);
+        try
+        {
+            EnterLevelScene();
+            int medical = Save.MedicalCount, grenades = Save.GrenadesCount;
+            Transform icon = GameUIControler.m_pIns.m_Beginner.transform;
+            Click(icon);
+            Click(GiftOk("XINSHOU"));
+            Engine.Step(2);
+            Assert.True(Save.LuckyGiftIsBuy);
+            Assert.Equal(medical + gift.Gift2Amount, Save.MedicalCount);
+            Assert.Equal(grenades + gift.Gift3Amount, Save.GrenadesCount);
+            Assert.False(icon.gameObject.activeSelf);
+        }
+        finally { AndroidJavaObject.AnswerPaidForTests(false); }
+        NoExceptions();
+    }
+
+    [Fact]
     public void DailyAwardPaysOnceADayAndTheNextOnTheNextDay()
     {
         EnterLevelScene();
@@ -105,12 +127,19 @@ public class RewardTests : GameTest
     [Theory]
     [InlineData(20, true)]
     [InlineData(19, false)]
-    public void HeroIsBuiltFromEnoughFragmentsOnly(int fragments, bool built)
+    public void HeroIsBuiltInItsDnaDialogFromEnoughFragmentsOnly(int fragments, bool built)
     {
         FragmentUtils.AddFragment(Fragment_Type.Hero, FragmentUtils.GetFragmentIDByHeroMechID(7), fragments);
-        Assert.Equal(built, FragmentUtils.BuildByFragment(Fragment_Type.Hero, 7));
+        Save.GoldSize = 0;
+        Save.GemSize = 0;
+        EnterLevelScene();
+        Click(MapUIControler.m_pIns.transform.Find("MainBar/Hero"));
+        Engine.Run(1);
+        Do("click PanelHeroControler OnNextClick", "click PanelHeroControler OnNextClick", "click PanelHeroControler DNABuild");
+        Click(PanelHeroControler.m_pIns._dnaDialog.transform.Find("Build"));
         Assert.Equal(built, Util.IsHaveHeroOrMech(7));
         Assert.Equal(built ? 0 : fragments, FragmentUtils.GetHeroFragment(7));
+        NoExceptions();
     }
 
     [Fact]

@@ -39,6 +39,20 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void GoldPackGoesToPaymentAndGrantsNothingUnpaid()
+    {
+        EnterShop("Buy", 500, 40);
+        Do("click PaneBuyControler OnBuyClick 2");
+        Transform dialog = DialogUIControl.Instance.OtherTransform.Find("BuyGold");
+        Assert.Equal("x" + DataManager.GetBuyDataByID(2).Gold, dialog.Find("Count").GetComponent<UILabel>().text);
+        Click(dialog.Find("Ok"));
+        Engine.Step(2);
+        Assert.Equal(500, Save.GoldSize);
+        Assert.Equal(40, Save.GemSize);
+        NoExceptions();
+    }
+
+    [Fact]
     public void WeaponUpgradeMovesTheOwnedWeaponToItsNextIdForItsPrice()
     {
         EnterShop("Weapon", 1000, 0);
