@@ -1,5 +1,5 @@
 // The MainMenu scene: the menu with its panels and gift icons, the gift and dialog layers, today's award, loading.
-// The helpers below make the scene content that the screens look for by name (shared with Scenes.Level.cs).
+// The helpers below make the scene content that the screens look for by name (shared with the Level and Battle scenes).
 using System;
 using UnityEngine;
 
