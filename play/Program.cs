@@ -94,7 +94,15 @@ namespace Play
             return Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && Path(go.transform) == path);
         }
 
-        static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+        /// <summary>The path from a scene root; the second and later of same-named siblings carry their place (Item#2).</summary>
+        static string Path(Transform t)
+        {
+            Transform[] siblings = t.parent == null ? Engine.LiveObjects().Where(go => go.transform.parent == null).Select(go => go.transform).ToArray()
+                : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild).ToArray();
+            int place = siblings.Where(s => s.name == t.name).ToList().IndexOf(t) + 1;
+            string name = place > 1 ? t.name + "#" + place : t.name;
+            return t.parent == null ? name : Path(t.parent) + "/" + name;
+        }
 
         static void Labels()
         {

@@ -117,10 +117,12 @@ namespace Play
             GuideParts(guide);
         }
 
-        /// <summary>The guide's dialog (its left and right sides) inside its mask, hidden until a guide zone starts.</summary>
+        /// <summary>The guide's dialog (its left and right sides) inside its mask, hidden until a guide zone starts; a tap on the mask
+        /// ends a "touch" line.</summary>
         static void GuideParts(GuideUIControler guide)
         {
             guide.GirlSay.SetParent(guide.Mask.transform, false);
+            UiButton(guide.Mask, ".", guide, "OnClick");
             guide.Mask.SetActive(false);
             guide.GirlSay.gameObject.SetActive(false);
             foreach (string side in new[] { "Left", "Right" })

@@ -151,7 +151,7 @@ public class RewardTests : GameTest
         GuideUIControler guide = GuideUIControler.m_pIns;
         Assert.Equal(2, guide.ZoneID);
         Assert.NotNull(guide.currGuide);
-        Do("click BattleUI", "axis Horizontal 1", "wait 1");
+        Do("click BattleUI/Mask", "axis Horizontal 1", "wait 1");
         Assert.Contains(2, Save.FinishedGuideZoneID);
         Assert.True(WaitFor(() => guide.currGuide == null, 5));
         Assert.False(guide.StartGuideZoneByID(2));
