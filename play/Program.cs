@@ -115,7 +115,7 @@ namespace Play
             Console.WriteLine("scene " + Application.loadedLevelName);
             foreach (GameObject go in Engine.LiveObjects())
                 if (go.transform.parent == null && go.activeInHierarchy)
-                    Console.WriteLine("  " + go.name + ": " + string.Join(", ", go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)));
+                    Console.WriteLine("  " + Path(go.transform) + ": " + string.Join(", ", go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)));
         }
     }
 }
