@@ -126,7 +126,7 @@ public class AudioManager : MonoBehaviour
 
 		if (_volume > 0.5f)
 		{
-			if (null == audio.audio)
+			if (null == audio.clip)
 			{
 				PlayMusic(LogoBgMusicFilePath);
 			} else {

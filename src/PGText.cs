@@ -28,11 +28,13 @@ public static class PGText
 
             byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
 
-            DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
+            using DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
 
-            MemoryStream mStream = new MemoryStream();
+            using MemoryStream mStream = new MemoryStream();
 
-            CryptoStream cStream = new CryptoStream(mStream, dCSP.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+            using ICryptoTransform transform = dCSP.CreateEncryptor(rgbKey, rgbIV);
+
+            using CryptoStream cStream = new CryptoStream(mStream, transform, CryptoStreamMode.Write);
 
             cStream.Write(inputByteArray, 0, inputByteArray.Length);
 
@@ -40,9 +42,9 @@ public static class PGText
 
             return Convert.ToBase64String(mStream.ToArray());
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.Message;
+            return null;
         }
     }
 
@@ -60,11 +62,13 @@ public static class PGText
 
             byte[] inputByteArray = Convert.FromBase64String(decryptString);
 
-            DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
+            using DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
 
-            MemoryStream mStream = new MemoryStream();
+            using MemoryStream mStream = new MemoryStream();
 
-            CryptoStream cStream = new CryptoStream(mStream, dCSP.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+            using ICryptoTransform transform = dCSP.CreateDecryptor(rgbKey, rgbIV);
+
+            using CryptoStream cStream = new CryptoStream(mStream, transform, CryptoStreamMode.Write);
 
             cStream.Write(inputByteArray, 0, inputByteArray.Length);
 
@@ -72,9 +76,9 @@ public static class PGText
 
             return Encoding.UTF8.GetString(mStream.ToArray());
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.Message;
+            return null;
         }
     }
 }

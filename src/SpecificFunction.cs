@@ -103,6 +103,7 @@ public class SpecificFunction : MonoBehaviour
 			{
 				requestTimes --;
 				StartCoroutine(RequestFunResult());
+				yield break;
 			}
 		} 
 		else 

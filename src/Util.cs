@@ -16,7 +16,7 @@ public static class Util
 
     public static string ToTimeMinutes(int seconds)
     {
-        if (seconds > 3600)
+        if (seconds >= 3600)
         {
             int hour = (int)(seconds / 3600);
             int min = (int)((seconds % 3600) / 60);

@@ -50,6 +50,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void MusicTurnedOnBeforeAnyMusicIsLoadedPlaysTheLogoMusic()
+    {
+        Save.musicVolume = 0;
+        AudioManager.Instance.UpdateMusicVolume(1);
+        Assert.Equal(AudioManager.LogoBgMusicFilePath, AudioManager.Instance.currMusicPath);
+        Assert.True(AudioManager.Instance.audio.isPlaying);
+    }
+
+    [Fact]
     public void ExitOffersTheNewbieGiftFirstThenQuits()
     {
         Save.CurrLevel = 2;
