@@ -401,7 +401,7 @@ public class BattleUIController : MonoBehaviour
             int AmmoOwned = hero.weapons[hero.weaponIndex].Ammo;
             int AmmoBox = hero.weapons[hero.weaponIndex].AmmoBox;
             AmmoText.text = AmmoOwned.ToString() + "/" + AmmoCapacity * (AmmoBox - 1);
-            if (AmmoOwned <= 0 && AmmoBox > 1)
+            if (AmmoOwned <= 0 && AmmoBox > 1 && !hero.changeWeaponAmmo)
             {
                 ChangeWeaponAmmo();
             }
@@ -414,6 +414,7 @@ public class BattleUIController : MonoBehaviour
         int AmmoCapacity = hero.GetWeaponData(hero.weaponIndex).AmmoCapacity;
         int AmmoOwned = hero.weapons[hero.weaponIndex].Ammo;
         int AmmoBox = hero.weapons[hero.weaponIndex].AmmoBox;
+        int index = hero.weaponIndex;
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound);
         hero.changeWeaponAmmo = true;
@@ -421,15 +422,15 @@ public class BattleUIController : MonoBehaviour
         {
             hero.changeWeaponAmmo = false;
 
-            hero.weapons[hero.weaponIndex].Ammo = AmmoCapacity;
-            hero.weapons[hero.weaponIndex].AmmoBox--;
+            hero.weapons[index].Ammo = AmmoCapacity;
+            hero.weapons[index].AmmoBox--;
 
-            AmmoOwned = hero.weapons[hero.weaponIndex].Ammo;
-            AmmoBox = hero.weapons[hero.weaponIndex].AmmoBox;
+            AmmoOwned = hero.weapons[index].Ammo;
+            AmmoBox = hero.weapons[index].AmmoBox;
 
-            AmmoText.text = AmmoOwned.ToString() + "/" + AmmoCapacity * (AmmoBox - 1);
+            RefreshAmmotext();
 
-            GameRunningData.SaveWeaponAmmo(hero.weapons[hero.weaponIndex]);
+            GameRunningData.SaveWeaponAmmo(hero.weapons[index]);
         });
     }
 

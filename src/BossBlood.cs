@@ -126,9 +126,11 @@ public class BossBlood : AbstractBlood
             _delta = 0.003f;
         }
 
+        bool wasChanging = isChanging;
         isChanging = true;
         changeFlag = _lifeScaleTemp >= _lifeScale ? 1 : -1;
-        StartCoroutine(AnimlifeUI());
+        if (!wasChanging)
+            StartCoroutine(AnimlifeUI());
     }
 
     IEnumerator AnimlifeUI()
@@ -204,6 +206,7 @@ public class BossBlood : AbstractBlood
             nextBlood.sprite2D = null;
         }
         if (_splitNum >= 2) {
+            text.gameObject.SetActive(true);
             text.text = "x" + curNum;
         }
         else

@@ -87,6 +87,7 @@ public class Character : SceneObject
 	{
 		this.pool = pool;
 		Dying = false;
+		_freezingDuration = 0f;
 		life = lifeMax;
 		collider2D.enabled = true;
 		if (lifeBar != null)
@@ -346,7 +347,8 @@ public class Character : SceneObject
 		if (duration <= 0)
 			return;
 
-        damageScaleTemp = damageScale;
+        if (_invincibleingDuration <= 0)
+            damageScaleTemp = damageScale;
 
         if (_invincibleingDuration < duration)
 		{

@@ -25,7 +25,7 @@ public class QuestInfo : MonoBehaviour
             StatusText = "{0}";
             if ( i < _quest.objectives.Length)
             {
-                QuestObjective questObj = _quest.objectives[0];
+                QuestObjective questObj = _quest.objectives[i];
 
                 if (questObj is QuestObjective_Escape)
                 {

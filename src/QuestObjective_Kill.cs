@@ -37,7 +37,7 @@ public class QuestObjective_Kill : QuestObjective
     /// 关卡内分段统计
     /// </summary>
     protected virtual void StageCount() {
-        bool isHighestStage = curStageIndex == questStageTargets.Length - 1;
+        bool isHighestStage = curStageIndex >= questStageTargets.Length - 1;
         if (isHighestStage) {
             return;
         }

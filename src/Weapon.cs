@@ -143,8 +143,8 @@ public class Weapon : MonoBehaviour
 
                 float tempEnemiesWidthoffset = c.colliderBorder.x * c.transform.localScale.x;
                 float tempEnemiesHeightoffset = c.colliderBorder.y * c.transform.localScale.y;
-                float tempHeroWidthOffset = hero.colliderBorder.x * transform.localScale.x;
-                float tempHeroHeightOffset = hero.colliderBorder.y * transform.localScale.y;
+                float tempHeroWidthOffset = hero.colliderBorder.x * hero.transform.localScale.x;
+                float tempHeroHeightOffset = hero.colliderBorder.y * hero.transform.localScale.y;
 
                 float tempWidthoffset = weaponData.RangeX + tempEnemiesWidthoffset + tempHeroWidthOffset;
                 float tempHeightoffset = weaponData.RangeY + tempEnemiesHeightoffset + tempHeroHeightOffset;
@@ -258,7 +258,7 @@ public class Weapon : MonoBehaviour
 
     public virtual float DamageCorrection()
     {
-        float damage = weaponData.Damage;
+        float damage = weaponData.Damage * defaultDamageScale;
         return damage;
     }
 

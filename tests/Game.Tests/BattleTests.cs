@@ -184,6 +184,63 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void ReloadRefillsTheWeaponThatRanDryWhenThePlayerSwitchesAwayMeanwhile()
+    {
+        GameRunningData.SaveWeaponAmmo(Save.Weapons[0] = new BattleWeapon() { WeaponId = 7, Ammo = 1, AmmoBox = 5 });
+        Save.Weapons[1] = new BattleWeapon() { WeaponId = 1 };
+        StartLevel(1);
+        Hero hero = Battle.GetHero();
+        Do("axis Fire 1", "wait 0.3", "axis Fire 0");
+        Assert.True(hero.changeWeaponAmmo);
+        Do("axis Change Weapon 1.5", "wait 0.5", "axis Change Weapon 0", "wait 3");
+        Assert.Equal(1, hero.weaponIndex);
+        Assert.Equal(40, hero.weapons[0].Ammo);
+        Assert.Equal(4, hero.weapons[0].AmmoBox);
+        Assert.Equal("40,4", PlayerPrefs.GetString("Ammo7"));
+        Assert.False(PlayerPrefs.HasKey("Ammo1"));
+        Assert.Equal("无限  ", BattleUIController.Instance.AmmoText.text);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void InvincibilityAndFreezingLastTheirTimeOnly()
+    {
+        StartLevel(1);
+        // invincible again before the first has ended: damage comes back when both are over
+        Character hero = Battle.hero;
+        hero.Invincible(0.4f);
+        Engine.Run(0.2f);
+        Assert.Equal(0, hero.damageScale);
+        hero.Invincible(0.4f);
+        Engine.Run(1);
+        Assert.Equal(1, hero.damageScale);
+        // a zombie frozen when it died comes back from the pool free to move
+        Zombie zombie = PoolManager.Instance.BorrowResource("Prefab/Zombies/Zombie").GetComponent<Zombie>();
+        zombie.Init(PoolManager.Instance._resourcePool["Prefab/Zombies/Zombie"]);
+        zombie.Freeze(10);
+        zombie.Die();
+        zombie.Init(PoolManager.Instance._resourcePool["Prefab/Zombies/Zombie"]);
+        Assert.False(zombie.Freezed);
+    }
+
+    [Fact]
+    public void SaberLungesEveryThirdStrikeWithItsExtraDamage()
+    {
+        Save.Weapons[0] = new BattleWeapon() { WeaponId = 2 };
+        StartLevel(1);
+        Hero hero = Battle.GetHero();
+        Weapon saber = hero.GetComponentsInChildren<Weapon_Hero>().Single(w => w.gameObject.activeInHierarchy);
+        float plain = saber.DamageCorrection();
+        hero.OnFire();
+        hero.OnFire();
+        Assert.Equal(plain, saber.DamageCorrection());
+        hero.OnFire();
+        Assert.Equal(plain * 2.5f, saber.DamageCorrection(), 3);
+        hero.OnFire();
+        Assert.Equal(plain, saber.DamageCorrection());
+    }
+
+    [Fact]
     public void PauseStopsTheGameAndResumeRestoresItsSpeed()
     {
         StartLevel(1);
