@@ -6,7 +6,6 @@ public class DNADialog : MonoBehaviour
 
     public void DNABuildWeapon(int which, WeaponData _weaponData)
     {
-        this.gameObject.SetActive(true);
         int i = 0;
         PriceItem _price = Util.GetWeaponPrice(_weaponData);
         _price.GoldSize /= 4;
@@ -19,6 +18,7 @@ public class DNADialog : MonoBehaviour
         {
             return;
         }
+        this.gameObject.SetActive(true);
         for (int j = 0; j < this.transform.childCount; j++)
         {
             Transform _child = this.transform.GetChild(j);

@@ -16,7 +16,7 @@ public class DailyAwardsUI : MonoBehaviour {
 			if(!GameRunningData.Instance.DailyAwardsHasReceived) {
 				Day = (GameRunningData.Instance.Last_Award_Which + 1) % 7 + 1;
 			} else {
-				Day = (GameRunningData.Instance.Last_Award_Which + 1) % 7 ;
+				Day = GameRunningData.Instance.Last_Award_Which % 7 + 1;
 			}
 		}
 		//到第八个时，进入特殊的判断了。

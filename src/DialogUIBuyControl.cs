@@ -7,9 +7,11 @@ public class DialogUIBuyControl : DialogBean
     private BuyData _buydata;
     System.Action buyCallback;
     bool is360 = false;
+    bool silent = false;
     public Transform ShowBuyGemsDialogNoXINSHOU(bool show360,bool showDialog, BuyData _buydata, System.Action _buyCallback = null)
     {
         is360 = show360;
+        silent = !showDialog;
         buyCallback = _buyCallback;
         if (showDialog) {
             //根据gem gold显示购买界面；
@@ -126,6 +128,8 @@ public class DialogUIBuyControl : DialogBean
 
     private void CallbackBuyFailed(PayItem _item)
     {
+        if (silent)
+            OnCloseClick();
         DialogUIControl.Instance.ShowBuyFail(GlobalText.Purchase_Fail, GlobalText.Please_Try_Again);
     }
 }

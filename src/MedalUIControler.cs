@@ -314,6 +314,7 @@ public class MedalUIControler : MonoBehaviour
     {
         if (RefreshFlag)
         {
+            StopAllCoroutines();
             StartCoroutine(InitData());
             RefreshFlag = false;
         }

@@ -392,9 +392,11 @@ public class PanelMechControler : MonoBehaviour
     public void OnEquipClick()
     {
         MechItemList[EquipID].SetCharacterState(MechIconScript.CHARACHER_TATE.NO_EQUIP);
+        MechIconList[EquipID].SetCharacterState(MechIconScript.CHARACHER_TATE.NO_EQUIP);
         EquipID = CurrItemID;
         GameRunningData.SaveData("MechId", m_CharacterData[EquipID].Id);
         MechItemList[EquipID].SetCharacterState(MechIconScript.CHARACHER_TATE.EQUIP);
+        MechIconList[EquipID].SetCharacterState(MechIconScript.CHARACHER_TATE.EQUIP);
         FightingControler.GetAllFighting().ToString();
         RefreshParameter();
     }

@@ -151,7 +151,7 @@ public class PanelMechUpgradesControler : MonoBehaviour
             DialogUIControl.Instance.ShowGetFragment();
             return;
         }
-        Util.GetItem(Item_Type.MechFragment, FragmentUtils.GetFragmentIDByHeroMechID(mechUpgrades.FromId), -frag, false);
+        Util.GetItem(Item_Type.MechFragment, FragmentUtils.GetFragmentIDByHeroMechID(mechUpgrades.FromId), -mechUpgrades.Fragment, false);
         GameRunningData.Instance.GemSize -= mechUpgrades.Gems;
         GameRunningData.Instance.GoldSize -= mechUpgrades.Gold;
         //统计

@@ -94,7 +94,7 @@ public class TaskUIController : MonoBehaviour {
 
         rewardGold.gameObject.SetActive(_taskData.RewardGold > 0);
 
-        rewardGem.gameObject.SetActive(_taskData.RewardGold <= 0);
+        rewardGem.gameObject.SetActive(_taskData.RewardGems > 0);
 
         switch (_task.taskStatus) {
 

@@ -69,7 +69,10 @@ public class LevelTests : GameTest
         EnterLevelScene(8);
         Click(MapUIControler.m_pIns.taskButton.transform);
         int gold = Save.GoldSize;
-        Click(Object.FindObjectOfType<TaskUIController>().button.Find("SubmitButton"));
+        TaskUIController ui = Object.FindObjectOfType<TaskUIController>();
+        Assert.True(ui.rewardGold.gameObject.activeSelf);
+        Assert.True(ui.rewardGem.gameObject.activeSelf);
+        Click(ui.button.Find("SubmitButton"));
         Assert.Equal(gold + DataManager.TaskData.GetObject(8).RewardGold, Save.GoldSize);
         Task task = TaskControler.LoadTask();
         Assert.Equal(8, task.taskId);

@@ -102,25 +102,40 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void MainMenuShowsTheSeventhDailyAwardOnceTheSixthIsReceived()
+    {
+        Save.Last_Award_Which = 6;
+        Save.DailyAwardsHasReceived = true;
+        GameRunningData.Save();
+        Play("MainMenu");
+        Engine.Step();
+        NoExceptions();
+        Assert.Equal(7, Object.FindObjectOfType<DailyAwardsUI>().Day);
+        Assert.Equal(DataManager.DailyAwardsDatas.GetObject(7).Text, Object.FindObjectOfType<DailyAwardsUI>().transform.Find("Name").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void ReachedAchievementPaysOnceAndAnUnreachedOneCannotBeReceived()
     {
         Save.AchievementKill = 60;
         EnterLevelScene();
         Click(MapUIControler.m_pIns.transform.Find("MainBar/Medal"));
-        Engine.Run(1);
-        AchievementItem[] items = MedalUIControler.m_pIns.GetComponentsInChildren<AchievementItem>();
-        AchievementItem reached = items.Single(i => i._achievementData.Id == 1);
+        Engine.Step();
+        AchievementItem reached = MedalUIControler.m_pIns.GetComponentsInChildren<AchievementItem>().Single(i => i._achievementData.Id == 1);
         Assert.True(reached._ReceiveButton.activeSelf);
+
+        // received while the rest of the list is still coming in
+        int gold = Save.GoldSize;
+        Click(reached._ReceiveButton.transform);
+        Engine.Run(2);
+        Assert.Equal(gold + 500, Save.GoldSize);
+        Assert.Contains(1, Save.ReceivedAchievement);
+        AchievementItem[] items = MedalUIControler.m_pIns.GetComponentsInChildren<AchievementItem>();
+        Assert.Equal(MedalControler.GetAllAchievementDataShouldShow().Select(a => a.Id), items.Select(i => i._achievementData.Id));
+        Assert.DoesNotContain(items, i => i._achievementData.Id == 1);
         AchievementItem unreached = items.Single(i => i._achievementData.Id == 2);
         Assert.False(unreached._ReceiveButton.activeSelf);
         Assert.Equal("60/500", string.Concat(unreached._ProgressGameObject.GetComponentsInChildren<UILabel>().Select(l => l.text)));
-
-        int gold = Save.GoldSize;
-        Click(reached._ReceiveButton.transform);
-        Engine.Run(1);
-        Assert.Equal(gold + 500, Save.GoldSize);
-        Assert.Contains(1, Save.ReceivedAchievement);
-        Assert.DoesNotContain(MedalUIControler.m_pIns.GetComponentsInChildren<AchievementItem>(), i => i._achievementData.Id == 1);
         NoExceptions();
     }
 

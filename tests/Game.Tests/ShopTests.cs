@@ -83,12 +83,12 @@ public class ShopTests : GameTest
     public void MechUpgradeTakesGoldAndFragments()
     {
         MechUpgrades upgrade = DataManager.MechUpgrades.GetObject(51);
-        FragmentUtils.AddFragment(Fragment_Type.Mech, FragmentUtils.GetFragmentIDByHeroMechID(51), upgrade.Fragment);
+        FragmentUtils.AddFragment(Fragment_Type.Mech, FragmentUtils.GetFragmentIDByHeroMechID(51), upgrade.Fragment + 2);
         EnterShop("Mech", upgrade.Gold, 0);
         Do("click PanelMechControler OnUpgradeClick", "click PanelMechUpgradesControler OnUpgradeClick");
         Assert.Equal(upgrade.ToId, Util.GetCurrMaxID(false, 51));
         Assert.Equal(0, Save.GoldSize);
-        Assert.Equal(0, FragmentUtils.GetMechFragment(51));
+        Assert.Equal(2, FragmentUtils.GetMechFragment(51));
         NoExceptions();
     }
 }
