@@ -412,8 +412,6 @@ public class BattleUIController : MonoBehaviour
     {
         Hero hero = BattleScene.Instance.GetHero();
         int AmmoCapacity = hero.GetWeaponData(hero.weaponIndex).AmmoCapacity;
-        int AmmoOwned = hero.weapons[hero.weaponIndex].Ammo;
-        int AmmoBox = hero.weapons[hero.weaponIndex].AmmoBox;
         int index = hero.weaponIndex;
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound);
@@ -424,9 +422,6 @@ public class BattleUIController : MonoBehaviour
 
             hero.weapons[index].Ammo = AmmoCapacity;
             hero.weapons[index].AmmoBox--;
-
-            AmmoOwned = hero.weapons[index].Ammo;
-            AmmoBox = hero.weapons[index].AmmoBox;
 
             RefreshAmmotext();
 

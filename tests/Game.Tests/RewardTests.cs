@@ -110,8 +110,9 @@ public class RewardTests : GameTest
         Play("MainMenu");
         Engine.Step();
         NoExceptions();
-        Assert.Equal(7, Object.FindObjectOfType<DailyAwardsUI>().Day);
-        Assert.Equal(DataManager.DailyAwardsDatas.GetObject(7).Text, Object.FindObjectOfType<DailyAwardsUI>().transform.Find("Name").GetComponent<UILabel>().text);
+        DailyAwardsUI award = Object.FindObjectOfType<DailyAwardsUI>();
+        Assert.Equal(7, award.Day);
+        Assert.Equal(DataManager.DailyAwardsDatas.GetObject(7).Text, award.transform.Find("Name").GetComponent<UILabel>().text);
     }
 
     [Fact]
