@@ -393,9 +393,11 @@ public class PanelHeroControler : MonoBehaviour {
 
     public void OnEquipClick() {
         characterList[EquipID].SetCharacterState(HeroIconScript.CHARACHER_TATE.NO_EQUIP);
+        jueseList[EquipID].SetCharacterState(HeroIconScript.CHARACHER_TATE.NO_EQUIP);
         EquipID = CurrItemID;
         GameRunningData.Instance.HeroId = m_CharacterData[EquipID].Id;
         characterList[EquipID].SetCharacterState(HeroIconScript.CHARACHER_TATE.EQUIP);
+        jueseList[EquipID].SetCharacterState(HeroIconScript.CHARACHER_TATE.EQUIP);
         FightingControler.GetAllFighting().ToString();
         RefreshParameter();
     }
