@@ -293,7 +293,7 @@ public class BattleScene : MonoBehaviour
 			if(param is Zombie)
 			{
 				GameRunningData.Instance.AchievementKill ++;
-				if((param as Zombie).defenceType == 4)
+				if((param as Zombie).defenceType == (int)ZombieState.Shield)
 				{
 					GameRunningData.Instance.AchievementBoss ++;
 				}
@@ -446,7 +446,7 @@ public class BattleScene : MonoBehaviour
 			GiftData _Data = null;
 			foreach(GiftData _item in DataManager.GiftDatas.Objects)
 			{
-				if(_item.Type == 4 && Util.GetOriginalID(_item.Gift1ExtraData ) == Util.GetOriginalID(LootWeaponID))
+				if(_item.Type == (int)GiftType.WeaponGift && Util.GetOriginalID(_item.Gift1ExtraData ) == Util.GetOriginalID(LootWeaponID))
 				{
 					_Data = _item;
 					break;
@@ -518,7 +518,7 @@ public class BattleScene : MonoBehaviour
 			if (e.Dying) continue;
 			if (!(e is Zombie)) continue;
 			Vector3 dis = e.transform.position - hero.transform.position;
-			if (e.defenceType == 4)
+			if (e.defenceType == (int)ZombieState.Shield)
 			{
 				if (Mathf.Abs(dis.x) <= 4 && Mathf.Abs(dis.y) <= 3)
 				{

@@ -258,7 +258,7 @@ public class Mech : Character
             if (Mathf.Abs(d.x) <= 2f && Mathf.Abs(d.y) <= 2f)
             {
                 var damage = other.lifeMax * UnityEngine.Random.Range(0.48f, 0.52f);
-                if (other is Zombie && (other as Zombie).defenceType == 4)
+                if (other is Zombie && (other as Zombie).defenceType == (int)ZombieState.Shield)
                     damage *= 0.1f;
                 other.TakeDamage(damage + _sprintDamage);
             }
@@ -290,7 +290,7 @@ public class Mech : Character
             if (Mathf.Abs(d.x) <= 2f && Mathf.Abs(d.y) <= 2f)
             {
                 var damage = other.lifeMax * UnityEngine.Random.Range(0.48f, 0.52f);
-                if (other is Zombie && (other as Zombie).defenceType == 4)
+                if (other is Zombie && (other as Zombie).defenceType == (int)ZombieState.Shield)
                     damage *= 0.1f;
                 other.TakeDamage(damage + _sprintDamage);
 

@@ -160,7 +160,7 @@ public class PanelMechUpgradesControler : MonoBehaviour
         AudioManager.PlaySound(AudioManager.GongXiFilePath, 0.1f);
         GameRunningData.Instance.HerosUpgradesFlag[Util.GetOriginalID(mechUpgrades.FromId)] = mechUpgrades.ToId;
         GameRunningData.Instance.AchievementHeroUpgrades += 1;
-        TaskControler.TypeUpgrade(2, 1);
+        TaskControler.TypeUpgrade((int)Task_Type.Upgrade, 1);
         ShopUIControler.m_pIns.RefreshGoldAndGem();
         FightingControler.GetAllFighting().ToString();
         FightingControler.ShowChangeDialog();
@@ -182,7 +182,7 @@ public class PanelMechUpgradesControler : MonoBehaviour
         GameRunningData.Instance.HerosUpgradesFlag[Util.GetOriginalID(mechUpgrades.FromId)] = FullMechData.Id;
         int subLevel = Util.GetWeaponHeroLevelID(FullMechData.Id) - Util.GetWeaponHeroLevelID(FromMechData.Id);
         GameRunningData.Instance.AchievementHeroUpgrades += subLevel;
-        TaskControler.TypeUpgrade(2, subLevel);
+        TaskControler.TypeUpgrade((int)Task_Type.Upgrade, subLevel);
         ShopUIControler.m_pIns.RefreshGoldAndGem();
 
         FightingControler.GetAllFighting().ToString();

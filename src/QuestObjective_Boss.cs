@@ -23,7 +23,7 @@ public class QuestObjective_Boss : QuestObjective_Kill
 
             if (zombieId == 0 || zombieParam.id == zombieId)
             {
-                if (zombieParam.defenceType == 4)
+                if (zombieParam.defenceType == (int)ZombieState.Shield)
                 {
                     counter++;
                     if (counter >= target)

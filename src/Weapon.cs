@@ -203,7 +203,7 @@ public class Weapon : MonoBehaviour
             {
                 //斩首，3级英雄，有概率直接秒僵尸
                 if (Util.GetOriginalID(hero.id) == 8 && UnityEngine.Random.value < DataManager.Heroes.GetObject(hero.id).SkillParameter
-                    && item.Value is Zombie && item.Value.defenceType != 4)
+                    && item.Value is Zombie && item.Value.defenceType != (int)ZombieState.Shield)
                 {
                     ((Zombie)item.Value).HeadBoom();
                 }
